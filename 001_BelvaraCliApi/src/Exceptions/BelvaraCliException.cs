@@ -21,6 +21,10 @@ public class BelvaraCliException : BelvaraException
         ShowCliHelp = showHelp;
     }
 
+    public ExitCodes CliExitCode { get; }
+
+    public bool ShowCliHelp { get; }
+
     /// <summary>
     /// Null entries are dropped; a single remaining exception is returned as is rather than
     /// wrapped.
