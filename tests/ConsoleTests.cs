@@ -24,8 +24,8 @@ public class ConsoleTests
         }
 
         var nl = Environment.NewLine;
-        Assert.Equal($"Red:a Green:b{nl} Red:c{nl}", string.Join(" ", terminal.Writes));
-        Assert.Equal($"Gray:a Gray:b{nl} Gray:c{nl}", string.Join(" ", redirected.Writes));
+        Assert.Equal($"Red:a Green:b{nl} error Red:c{nl}", string.Join(" ", terminal.Writes));
+        Assert.Equal($"Gray:a Gray:b{nl} error Gray:c{nl}", string.Join(" ", redirected.Writes));
         Assert.Equal(ConsoleColor.Gray, Console.ForegroundColor);
     }
 
@@ -51,12 +51,17 @@ public class ConsoleTests
 
         public IStandardStreamWriter Out => this;
 
-        public IStandardStreamWriter Error => this;
+        public IStandardStreamWriter Error => new ErrorStream(Writes);
 
         public bool IsOutputRedirected => isOutputRedirected;
 
         public bool IsErrorRedirected => isOutputRedirected;
 
         public bool IsInputRedirected => false;
+    }
+
+    private sealed class ErrorStream(List<string> writes) : IStandardStreamWriter
+    {
+        public void Write(string? value) => writes.Add($"error {Console.ForegroundColor}:{value}");
     }
 }

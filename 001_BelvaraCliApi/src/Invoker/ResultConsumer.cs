@@ -158,8 +158,8 @@ public class ResultConsumer : ICliOperationInvokerObserver
                 new BelvaraCliException("No operations found to invoke", ExitCodes.NoOperationsFound), ex);
         }
 
-        // The success line prints only when an exception was passed in.
-        if (_testCount > 0 && _failedTestCount == 0 && ex is not null)
+        // The success line prints only when no exception was passed in.
+        if (_testCount > 0 && _failedTestCount == 0 && ex is null)
         {
             _console.WriteLine();
             _console.WriteLine($"All {_testCount:N0} tests completed successfully");

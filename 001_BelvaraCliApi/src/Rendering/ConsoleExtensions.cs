@@ -46,13 +46,13 @@ public static class ConsoleExtensions
     {
         if (console.IsOutputRedirected)
         {
-            console.WriteLine(text);
+            console.Error.WriteLine(text);
             return;
         }
 
         using (console.WithColor(color))
         {
-            console.WriteLine(text);
+            console.Error.WriteLine(text);
         }
     }
 
